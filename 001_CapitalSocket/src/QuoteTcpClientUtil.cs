@@ -75,7 +75,7 @@ namespace CapitalSocket
                     TCPClient.Client.Connect(ServerEndpoint);
                     // TCP keep-alive is enabled so a dead link is noticed while the stream is
                     // idle.
-                    TCPClient.Client.IOControl(IOControlCode.KeepAliveValues, SocketUtil.GetKeepAliveData(), null);
+                    TCPClient.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.KeepAlive, true);
                     // isTcpListen must be true before ListenTCP, because that method starts the
                     // thread only when the flag is set.
                     isTcpListen = true;

@@ -88,7 +88,7 @@ namespace OptionSmartTrade.Shared.Socket
                     TCPClient = new TcpClient();
                     TCPClient.Client.Connect(ServerEndpoint);
 
-                    TCPClient.Client.IOControl(IOControlCode.KeepAliveValues, SocketUtil.GetKeepAliveData(), null);
+                    TCPClient.Client.SetSocketOption(SocketOptionLevel.Socket, SocketOptionName.KeepAlive, true);
 
                     // The flag must be set before ListenTCP, which starts its thread only while it
                     // is true and loops on it.
