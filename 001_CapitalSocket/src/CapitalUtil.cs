@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using SKCOMLib;
-using TalmeraLibrary.Model;
-using TalmeraLibrary.Util;
+using HungwinLibrary.Model;
+using HungwinLibrary.Util;
 using CapitalSocket.Models;
 
 namespace CapitalSocket

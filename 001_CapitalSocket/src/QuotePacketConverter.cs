@@ -1,6 +1,6 @@
 using System;
 using System.Text;
-using TalmeraLibrary.Base;
+using HungwinLibrary.Base;
 using CapitalSocket.PacketItem;
 using Newtonsoft.Json;
 

@@ -5,12 +5,12 @@ using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using CapitalSocket.PacketItem;
-using TalmeraLibrary.Base;
-using TalmeraLibrary.Network;
+using HungwinLibrary.Base;
+using HungwinLibrary.Network;
 using Newtonsoft.Json;
 using CapitalSocket.Models;
-using TalmeraLibrary.Model;
-using TalmeraLibrary.Util;
+using HungwinLibrary.Model;
+using HungwinLibrary.Util;
 
 namespace CapitalSocket
 {

@@ -1,5 +1,5 @@
-using TalmeraLibrary.Base;
-using TalmeraLibrary.Model;
+using HungwinLibrary.Base;
+using HungwinLibrary.Model;
 
 namespace CapitalSocket.Models
 {

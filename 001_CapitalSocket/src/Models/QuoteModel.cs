@@ -1,9 +1,9 @@
-using TalmeraLibrary.Base;
+using HungwinLibrary.Base;
 using Newtonsoft.Json;
 
 namespace CapitalSocket.Models
 {
-    public class QuoteModel
+    namespace QuoteModel
     {
         /// <summary>
         /// Whole option quote board: underlying prices, one row per strike, and board-wide totals,

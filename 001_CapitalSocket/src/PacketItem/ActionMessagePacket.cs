@@ -1,4 +1,4 @@
-using TalmeraLibrary.Base;
+using HungwinLibrary.Base;
 
 namespace CapitalSocket.PacketItem
 {

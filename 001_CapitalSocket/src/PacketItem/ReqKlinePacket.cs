@@ -1,5 +1,5 @@
 using System;
-using TalmeraLibrary.Base;
+using HungwinLibrary.Base;
 
 namespace CapitalSocket.PacketItem
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using CapitalSocket.Models;
-using TalmeraLibrary.Base;
+using HungwinLibrary.Base;
 
 namespace CapitalSocket.PacketItem
 {

@@ -1,5 +1,5 @@
 using CapitalSocket.Models;
-using TalmeraLibrary.Base;
+using HungwinLibrary.Base;
 
 namespace CapitalSocket.PacketItem
 {

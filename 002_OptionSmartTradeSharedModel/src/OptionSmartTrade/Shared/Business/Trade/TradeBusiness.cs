@@ -2,8 +2,6 @@ using HungwinLibrary.Base;
 using HungwinLibrary.DB;
 using Dapper;
 using System.Text;
-using OptionSmartTrade.Shared.DB;
-using OptionSmartTrade.Shared.Enum;
 
 namespace OptionSmartTrade.Shared.Business.Trade
 {
