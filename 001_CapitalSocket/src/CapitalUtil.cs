@@ -40,7 +40,11 @@ namespace CapitalSocket
         public Dictionary<string, short> tickPageNo = new Dictionary<string, short>();
 
         public CapitalUtil()
-        { }
+        {
+            m_pSKOrder.OnFutureRights += new _ISKOrderLibEvents_OnFutureRightsEventHandler(m_pSKOrder_OnFutureRights);
+            m_pSKReply.OnComplete += new _ISKReplyLibEvents_OnCompleteEventHandler(m_pSKReply_OnComplete);
+            m_pSKReply.OnReplyMessage += new _ISKReplyLibEvents_OnReplyMessageEventHandler(m_pSKReply_OnAnnouncement);
+        }
 
         public event EventHandler<string> OnMessageReply;
         public event EventHandler<FutureRightsModel> OnFutureRights;

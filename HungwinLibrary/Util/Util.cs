@@ -69,12 +69,13 @@ namespace HungwinLibrary.Util
         }
 
         /// <summary>
-        /// Whole units from start to end, negative when end is earlier.
+        /// The time from start to end in the unit asked for, fractions kept, negative when end is
+        /// earlier.
         /// </summary>
-        public static long DateDiff(DateDiffCompareTypeEnum compareType, DateTime start, DateTime end)
+        public static double DateDiff(DateDiffCompareTypeEnum compareType, DateTime start, DateTime end)
         {
             TimeSpan span = end - start;
-            return compareType == DateDiffCompareTypeEnum.Second ? (long)span.TotalSeconds : (long)span.TotalMinutes;
+            return compareType == DateDiffCompareTypeEnum.Second ? span.TotalSeconds : span.TotalMinutes;
         }
     }
 
