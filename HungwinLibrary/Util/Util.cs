@@ -22,15 +22,16 @@ namespace HungwinLibrary.Util
     }
 
     /// <summary>
-    /// 3DES (ECB, PKCS7) with the key taken from the MD5 of the key string; the cipher text is
-    /// Base64. An empty text stays empty both ways.
+    /// Two-key 3DES (ECB, PKCS7): the MD5 of the key string gives K1 and K2, used as K1 K2 K1. The
+    /// cipher text is Base64; an empty text stays empty both ways.
     /// </summary>
     public static class SecurityUtil
     {
         private static TripleDES Create(string key)
         {
             TripleDES des = TripleDES.Create();
-            des.Key = MD5.HashData(Encoding.UTF8.GetBytes(key));
+            byte[] hash = MD5.HashData(Encoding.UTF8.GetBytes(key));
+            des.Key = hash.Concat(hash.Take(8)).ToArray();
             return des;
         }
 
