@@ -58,6 +58,21 @@ public class CapitalUtilTests
     }
 
     [Fact]
+    public void GetStockByNoLONG_FillsOnlyARequestedSymbol()
+    {
+        var util = LoggedIn();
+        util.ConnQuote();
+        util.RequestQuote("MXFL6");
+        var stock = new SKCOMLib.SKSTOCKLONG();
+        Assert.Equal(0, util.GetStockByNoLONG("MXFL6", ref stock));
+        Assert.Equal("MXFL6", stock.bstrStockNo);
+
+        var unknown = new SKCOMLib.SKSTOCKLONG();
+        Assert.NotEqual(0, util.GetStockByNoLONG("TXFL6", ref unknown));
+        Assert.StartsWith("【訂閱商品報價 [TXFL6]】【商品未訂閱】", replies.Last());
+    }
+
+    [Fact]
     public void GetStrikePrices_SendsOneRequestWithinTenSeconds()
     {
         var util = LoggedIn();

@@ -4,7 +4,6 @@ namespace SKCOMLib
 {
 /// <summary>彙總數據公用結構</summary>
 [StructLayout(LayoutKind.Sequential, Pack=8)]
-[TypeIdentifier("75aad71c-8f4f-4f1f-9aee-3d41a8c9ba5e", "SKCOMLib.SKSTOCKLONG")]
 public struct SKSTOCKLONG 
 {
     /// <summary>
