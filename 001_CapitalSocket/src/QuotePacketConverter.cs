@@ -10,13 +10,13 @@ namespace CapitalSocket
     {
         /// <summary>
         /// Expects "Type|json". A message with no '|' throws IndexOutOfRangeException before the
-        /// try block. Any '|' inside the json cuts the body short.
+        /// try block. Only the first '|' splits, so one inside the json stays in the body.
         /// </summary>
         public static PacketBase ToPacket(byte[] bytes)
         {
             var message = Encoding.UTF8.GetString(bytes);
             var type = message.Split('|')[0];
-            var body = message.Split('|')[1];
+            var body = message.Split('|', 2)[1];
 
             try
             {

@@ -83,7 +83,7 @@ public class SocketClientTests : IDisposable
         sender.SendTCP(new Best5Packet { SocketId = id, Symbol = "TXFA4", Bid1Price = 17010, Ask5Qty = 42 });
         sender.SendTCP(new RespOptionSymbolPacket { SocketId = id, Product = "TXO", listOptionSymbol = { new OptionSymbol { StrikePrice = 17000, CallSymbol = "TX17000A4" } } });
         sender.SendTCP(new TradePacket(id) { TradeId = "T1", TradePrice = 85.5 });
-        sender.SendTCP(new ActionMessagePacket { SocketId = id, Action = "Login", Message = "群益登入成功" });
+        sender.SendTCP(new ActionMessagePacket { SocketId = id, Action = "Login", Message = "群益登入成功|A123" });
         sender.SendTCP(new MarginPacket { SocketId = id, Equity = 1000000, AbleAmt = 800000 });
         sender.SendTCP(new RespKlinePacket { SocketId = id, SymbolCode = "TXFA4", listKline = { new KlineModel { ClosePrice = 17001 } } });
 
@@ -92,7 +92,7 @@ public class SocketClientTests : IDisposable
         Assert.Equal((17010d, 42d), await best5.WaitAsync(Wait).ContinueWith(t => (t.Result.Bid1Price, t.Result.Ask5Qty)));
         Assert.Equal("TX17000A4", (await symbols.WaitAsync(Wait)).listOptionSymbol.Single().CallSymbol);
         Assert.Equal(("T1", 85.5), await trade.WaitAsync(Wait).ContinueWith(t => (t.Result.TradeId, t.Result.TradePrice)));
-        Assert.Equal("群益登入成功", (await message.WaitAsync(Wait)).Message);
+        Assert.Equal("群益登入成功|A123", (await message.WaitAsync(Wait)).Message);
         Assert.Equal(800000, (await margin.WaitAsync(Wait)).AbleAmt);
         Assert.Equal(17001, (await kline.WaitAsync(Wait)).listKline.Single().ClosePrice);
     }
@@ -175,7 +175,7 @@ public class SocketClientTests : IDisposable
         sender.SendTCP(new ShowTradeRecordPacket { SocketId = id, trade = new Trade10Join { TradeId = "T2" } });
         sender.SendTCP(new UpdateEquityPacket { SocketId = id, UserId = 7 });
         sender.SendTCP(new ReqSyncOpenPositionPacket { SocketId = id, FutureAcct = "F0001" });
-        sender.SendTCP(new OstActionMessagePacket { SocketId = id, Action = "Start", Message = "{}" });
+        sender.SendTCP(new OstActionMessagePacket { SocketId = id, Action = "Start", Message = "{\"Note\":\"a|b\"}" });
         sender.SendTCP(new ReqCheckUserLoginPacket(id) { UserLoginId = "u7" });
         sender.SendTCP(new OptionSmartQuoteModel { SocketId = id, optionQuoteStat = { Temperature = 75 } });
         sender.SendTCP(new OptionSymbolPrice { SocketId = id, FuturePriceAvg = 17030 });
@@ -188,18 +188,21 @@ public class SocketClientTests : IDisposable
         Assert.Equal("T2", (await show.WaitAsync(Wait)).trade?.TradeId);
         Assert.Equal(7, (await equity.WaitAsync(Wait)).UserId);
         Assert.Equal("F0001", (await sync.WaitAsync(Wait)).FutureAcct);
-        Assert.Equal("Start", (await action.WaitAsync(Wait)).Action);
+        Assert.Equal("{\"Note\":\"a|b\"}", (await action.WaitAsync(Wait)).Message);
         Assert.Equal("u7", (await login.WaitAsync(Wait)).UserLoginId);
         Assert.Equal(75, (await board.WaitAsync(Wait))?.optionQuoteStat.Temperature);
         Assert.Equal(17030, (await price.WaitAsync(Wait))?.FuturePriceAvg);
     }
 
     [Fact]
-    public void Converters_WrapAnUnknownType()
+    public void Converters_WrapAnUnknownTypeOrABadBodyWithoutTheFrame()
     {
         byte[] body = Encoding.UTF8.GetBytes("NoSuchPacket|{}");
 
         Assert.StartsWith("Convert Error: Not Support Type", Assert.Throws<Exception>(() => QuotePacketConverter.ToPacket(body)).Message);
         Assert.StartsWith("Convert Error: Not Support Type", Assert.Throws<Exception>(() => OtsPacketConverter.ToPacket(body)).Message);
+
+        byte[] login = Encoding.UTF8.GetBytes("ReqCheckUserLoginPacket|{\"UserLoginId\":\"u7\",\"UserLoginPwd\":\"pw\"");
+        Assert.DoesNotContain("pw", Assert.Throws<Exception>(() => OtsPacketConverter.ToPacket(login)).Message);
     }
 }

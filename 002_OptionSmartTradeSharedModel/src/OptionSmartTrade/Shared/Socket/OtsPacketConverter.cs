@@ -15,10 +15,10 @@ namespace OptionSmartTrade.Shared.Socket
         {
             string packetJson = Encoding.UTF8.GetString(bytes);
 
-            // The body is split on every '|', so only the text before the second '|' is parsed; a
+            // The body is split at the first '|' only, so a '|' inside the json stays in it; a
             // body with no '|' throws IndexOutOfRange before the try block is reached.
             string packetClassName = packetJson.Split('|')[0];
-            string packetBytes = packetJson.Split('|')[1];
+            string packetBytes = packetJson.Split('|', 2)[1];
             try
             {
                 // Every packet type the client may receive needs a case here, and its name must
@@ -76,9 +76,9 @@ namespace OptionSmartTrade.Shared.Socket
             catch (Exception ex)
             {
 
-                // The whole frame text goes into the message so the failing packet can be seen;
-                // the original exception is not kept as the inner exception.
-                throw new Exception("Convert Error: " + ex.Message + "\nSource:" + packetJson);
+                // Only the class name goes into the message, since a frame such as a login check
+                // carries a password; the original exception is not kept as the inner exception.
+                throw new Exception("Convert Error: " + ex.Message + "\ntype:" + packetClassName);
             }
         }
     }
