@@ -71,6 +71,7 @@ namespace CapitalSocket
                     }
 
                     ServerEndpoint = new IPEndPoint(ip, serverPort);
+                    TCPClient.Close();
                     TCPClient = new TcpClient();
                     TCPClient.Client.Connect(ServerEndpoint);
                     // TCP keep-alive is enabled so a dead link is noticed while the stream is
@@ -96,6 +97,8 @@ namespace CapitalSocket
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
         private void ListenTCP()
         {
+            // The thread reads only the client it was started for, never one a later Connect made.
+            TcpClient client = TCPClient;
             System.Action action = () =>
             {
                 byte[] rcvBytes = new byte[0];
@@ -107,7 +110,7 @@ namespace CapitalSocket
                 {
                     try
                     {
-                        iRead = TCPClient.GetStream().Read(Returns, 0, Returns.Length); /** 網路流讀取 大小 */
+                        iRead = client.GetStream().Read(Returns, 0, Returns.Length); /** 網路流讀取 大小 */
                         if (iRead > 0) /** 判斷 大小是否>0*/
                         {
                             rcvBytes = SocketUtil.MargeByte(rcvBytes, Returns, iRead); /** 處理資料 **/
@@ -135,8 +138,8 @@ namespace CapitalSocket
                         }
                         else
                         {
-                            // A read of 0 means the server closed the stream.
-                            isTcpListen = false;
+                            // A read of 0 means the server closed the stream; Disconnect below
+                            // clears the flag.
                             break;
                         }
                     }
@@ -151,9 +154,13 @@ namespace CapitalSocket
                         break;
                     }
                 }
-                // Runs on every exit from the listen loop, so OnServerDisconnect fires even for a
-                // normal close.
-                Disconnect();
+                // Runs when the link this thread serves ends by itself, so OnServerDisconnect fires
+                // once even for a normal close; after a local Disconnect, or once Connect has made a
+                // new client, there is nothing left to drop.
+                lock (this)
+                {
+                    if (isTcpListen && client == TCPClient) Disconnect();
+                }
             };
             ThreadTCPListen = new Thread(new ThreadStart(action));
             ThreadTCPListen.IsBackground = true;
@@ -165,10 +172,8 @@ namespace CapitalSocket
         public void Disconnect()
         {
             isTcpListen = false;
-            if (TCPClient.Connected)
-            {
-                TCPClient.Client.Disconnect(true);
-            }
+            // Closing releases the socket and its stream; a later Connect builds a new client.
+            TCPClient.Close();
             if (OnServerDisconnect != null) OnServerDisconnect(this, new EventArgs());
         }
 

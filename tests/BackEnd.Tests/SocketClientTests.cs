@@ -195,6 +195,38 @@ public class SocketClientTests : IDisposable
     }
 
     [Fact]
+    public async Task Clients_KeepALinkMadeRightAfterDisconnect()
+    {
+        // Holding the client's lock keeps the old listener from ending until the new link is up.
+        var quote = await ConnectQuote("userA", hub.Port);
+        var quoteAgain = Next<EventArgs>(h => quote.OnServerConnect += (s, e) => h(s, e));
+        lock (quote)
+        {
+            quote.Disconnect();
+            Thread.Sleep(200);
+            Assert.True(quote.Connect("127.0.0.1", hub.Port));
+        }
+        var trade = await ConnectOst("7");
+        var tradeAgain = Next<EventArgs>(h => trade.OnServerConnect += (s, e) => h(s, e));
+        lock (trade)
+        {
+            trade.Disconnect();
+            Thread.Sleep(200);
+            Assert.True(trade.Connect("127.0.0.1", hub.Port));
+        }
+        await quoteAgain.WaitAsync(Wait);
+        await tradeAgain.WaitAsync(Wait);
+        await Task.Delay(300);
+
+        Assert.True(quote.isTcpListen);
+        Assert.True(trade.isTcpListen);
+        var sender = await ConnectQuote("userB", hub.Port);
+        var message = Next<ActionMessagePacket>(h => quote.OnMessageReply += h);
+        sender.SendTCP(new ActionMessagePacket { SocketId = quote.SocketId, Message = "ok" });
+        Assert.Equal("ok", (await message.WaitAsync(Wait)).Message);
+    }
+
+    [Fact]
     public void Converters_WrapAnUnknownTypeOrABadBodyWithoutTheFrame()
     {
         byte[] body = Encoding.UTF8.GetBytes("NoSuchPacket|{}");

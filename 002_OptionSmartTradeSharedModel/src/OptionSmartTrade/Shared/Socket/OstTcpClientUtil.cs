@@ -84,7 +84,8 @@ namespace OptionSmartTrade.Shared.Socket
 
                     ServerEndpoint = new IPEndPoint(ipaddress, serverPort);
                     // A fresh TcpClient is needed each time, because a client that was
-                    // disconnected cannot be connected again.
+                    // disconnected cannot be connected again; the old one is closed first.
+                    TCPClient.Close();
                     TCPClient = new TcpClient();
                     TCPClient.Client.Connect(ServerEndpoint);
 
@@ -123,6 +124,8 @@ namespace OptionSmartTrade.Shared.Socket
         {
             // Each frame is an 8-byte ASCII decimal length followed by that many bytes of body;
             // for example "00000012" then 12 body bytes.
+            // The thread reads only the client it was started for, never one a later Connect made.
+            TcpClient client = TCPClient;
             ThreadTCPListen = new Thread(() =>
             {
                 // Bytes left over after the last whole frame are kept here and placed ahead of the
@@ -139,7 +142,7 @@ namespace OptionSmartTrade.Shared.Socket
                     try
                     {
                         // 讀取數據
-                        bytesRead = TCPClient.GetStream().Read(readBuffer, 0, readBuffer.Length);
+                        bytesRead = client.GetStream().Read(readBuffer, 0, readBuffer.Length);
                         if (bytesRead > 0)
                         {
                             // 拼接新讀到的數據到遺留數據後面
@@ -194,9 +197,8 @@ namespace OptionSmartTrade.Shared.Socket
                         else
                         {
                             // 當 bytesRead 為 0，表示連線結束
-                            isTcpListen = false;
                             // A read of 0 bytes means the server closed the link; leaving the loop
-                            // leads to Disconnect below.
+                            // leads to Disconnect below, which clears the flag.
                             break;
                         }
                     }
@@ -218,8 +220,13 @@ namespace OptionSmartTrade.Shared.Socket
                         break; // 無需使用 return，因為背景執行緒無需顯式返回
                     }
                 }
-                // Runs however the loop ends, so OnServerDisconnect fires on every drop.
-                Disconnect();
+                // Runs when the link this thread serves drops by itself, so OnServerDisconnect fires
+                // once per drop; after a local Disconnect, or once Connect has made a new client,
+                // there is nothing left to drop.
+                lock (this)
+                {
+                    if (isTcpListen && client == TCPClient) Disconnect();
+                }
     });
 
             // A background thread so it does not keep the process alive at exit.
@@ -240,10 +247,8 @@ namespace OptionSmartTrade.Shared.Socket
             // Clearing the flag first makes the listener loop stop and ProcessReceive drop any
             // packet still in flight.
             isTcpListen = false;
-            // Disconnect(true) leaves the socket open to reuse; a later Connect still builds a new
-            // client.
-            if (TCPClient.Connected)
-                TCPClient.Client.Disconnect(true);
+            // Closing releases the socket and its stream; a later Connect builds a new client.
+            TCPClient.Close();
 
             if (OnServerDisconnect != null)
                 OnServerDisconnect(this, new EventArgs());
