@@ -27,7 +27,7 @@ namespace CapitalSocket.Models
             /// <summary> 期貨商品別 </summary>
             public string FutureSymbol { get; set; }
             /// <summary> 均價 </summary>
-            public int FuturePriceAvg { get; set; }
+            public double FuturePriceAvg { get; set; }
             /// <summary> 收盤價 </summary>
             public double FuturePriceClose { get; set; }
             /// <summary> 與前一交易日比較差價 </summary>

@@ -354,7 +354,7 @@ namespace OptionSmartTrade.Shared.Base
                 {
                     isSaveTrace = false;
                 }
-                else if (msg == "AuthCheckError")
+                else if (msg == "AuthCheckError" || msg == exModel.Action + "\nAuthCheckError")
                 {
                     isSaveTrace = false;
                 }
