@@ -188,7 +188,7 @@ public class SocketClientTests : IDisposable
         Assert.Equal("T2", (await show.WaitAsync(Wait)).trade?.TradeId);
         Assert.Equal(7, (await equity.WaitAsync(Wait)).UserId);
         Assert.Equal("F0001", (await sync.WaitAsync(Wait)).FutureAcct);
-        Assert.Equal("{\"Note\":\"a|b\"}", (await action.WaitAsync(Wait)).Message);
+        Assert.Equal(("Start", "{\"Note\":\"a|b\"}"), await action.WaitAsync(Wait).ContinueWith(t => (t.Result.Action, t.Result.Message)));
         Assert.Equal("u7", (await login.WaitAsync(Wait)).UserLoginId);
         Assert.Equal(75, (await board.WaitAsync(Wait))?.optionQuoteStat.Temperature);
         Assert.Equal(17030, (await price.WaitAsync(Wait))?.FuturePriceAvg);
@@ -234,7 +234,7 @@ public class SocketClientTests : IDisposable
         Assert.StartsWith("Convert Error: Not Support Type", Assert.Throws<Exception>(() => QuotePacketConverter.ToPacket(body)).Message);
         Assert.StartsWith("Convert Error: Not Support Type", Assert.Throws<Exception>(() => OtsPacketConverter.ToPacket(body)).Message);
 
-        byte[] login = Encoding.UTF8.GetBytes("ReqCheckUserLoginPacket|{\"UserLoginId\":\"u7\",\"UserLoginPwd\":\"pw\"");
-        Assert.DoesNotContain("pw", Assert.Throws<Exception>(() => OtsPacketConverter.ToPacket(login)).Message);
+        byte[] login = Encoding.UTF8.GetBytes("ReqCheckUserLoginPacket|{\"UserLoginId\":\"u7\",\"UserLoginPwd\":\"s3cret\"");
+        Assert.DoesNotContain("s3cret", Assert.Throws<Exception>(() => OtsPacketConverter.ToPacket(login)).Message);
     }
 }
