@@ -57,7 +57,7 @@ namespace OptionSmartTrade.Shared.Base
         {
             if (appConfig == null)
             {
-                appConfig = JsonConfigurationExtensions.AddJsonFile((IConfigurationBuilder)new ConfigurationBuilder(), "appSettings.json").Build();
+                appConfig = new ConfigurationBuilder().AddJsonFile("appSettings.json").Build();
             }
 
             SysCode = StrUtil.CheckNull(appConfig.GetSection("SysCode").Value, "");
@@ -140,10 +140,7 @@ namespace OptionSmartTrade.Shared.Base
         {
             if (projectConfig == null)
             {
-                projectConfig = JsonConfigurationExtensions
-                                  .AddJsonFile((IConfigurationBuilder)new ConfigurationBuilder(),
-                                               "projectSettings.json")
-                                  .Build();
+                projectConfig = new ConfigurationBuilder().AddJsonFile("projectSettings.json").Build();
             }
             WinvestWebApi = StrUtil.CheckNull(projectConfig.GetSection("WinvestWebApi").Value, "");
             WinvestEncyptKey = SecurityUtil.Decode3DES(StrUtil.CheckNull(projectConfig.GetSection("WinvestEncyptKey").Value, ""), PasswordSalt);
@@ -217,9 +214,8 @@ namespace OptionSmartTrade.Shared.Base
 
 
             }
-            catch (Exception wex)
+            catch (Exception)
             {
-                string msg = wex.Message;
             }
 
         }
@@ -243,9 +239,8 @@ namespace OptionSmartTrade.Shared.Base
 
 
             }
-            catch (Exception wex)
+            catch (Exception)
             {
-                string msg2 = wex.Message;
             }
 
         }
@@ -475,7 +470,7 @@ namespace OptionSmartTrade.Shared.Base
                 //分兩段 最後資料數放在上頭 1.原始資料 2.排序資料 3.顯示的資料
                 int start = (pageNo - 1) * pageSize + 1;
                 int end = start + pageSize - 1;
-                orderByStr = sql.Substring(sql.ToString().ToUpper().LastIndexOf("ORDER BY"));
+                orderByStr = sql.Substring(sql.ToUpper().LastIndexOf("ORDER BY"));
                 sql = sql.Replace(orderByStr, "");
 
                 orderByStr = orderByStr.ToUpper().Replace("ORDER BY", "");
