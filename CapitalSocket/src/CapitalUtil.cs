@@ -122,7 +122,7 @@ namespace CapitalSocket
         [System.Runtime.CompilerServices.MethodImpl (System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
         public void RequestQuote(string symbol)
         {
-            nCode = m_SKQuoteLib.SKQuoteLib_RequestStocks(ref QuotePage, symbol); ;  // 訂閱報價
+            nCode = m_SKQuoteLib.SKQuoteLib_RequestStocks(ref QuotePage, symbol);  // 訂閱報價
             if (nCode != 0)
             {
                 GetCapitalMessage("訂閱商品報價 [" + symbol + "]", nCode);

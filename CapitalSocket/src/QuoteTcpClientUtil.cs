@@ -45,7 +45,7 @@ namespace CapitalSocket
             // sockets.
             SocketId = userId + "-" + StrUtil.GenRandom(4);
             clientInfo = new QuoteClientInfo(SocketId) { UserId = userId };
-            }
+        }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
         public bool Connect(string serverIp, int serverPort)
