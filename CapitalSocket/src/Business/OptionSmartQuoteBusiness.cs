@@ -14,7 +14,7 @@ namespace CapitalSocket.Business
             List<int> callInOutRatioList = new List<int>();
             List<int> putInOutRatioList = new List<int>();
 
-            int callInOutRatioRank = 1;
+            int nextRank = 1;
 
             foreach (var option in optionQuote.listOptionSmartPrice)
             {
@@ -61,7 +61,7 @@ namespace CapitalSocket.Business
             if (optionQuote.optionSymbolPrice.FuturePriceAvg > 0)
             {
                 int strikePriceOTM = 0;
-                int priceCla300OTM = 999999;
+                int priceDiffOTM = 999999;
 
                 double estimateDynPrice = 0;
 
@@ -70,10 +70,10 @@ namespace CapitalSocket.Business
                     // The strict < keeps the first of two equally distant strikes. The start value
                     // of 999999 only has to exceed any real gap between the future price and a
                     // strike.
-                    if (Math.Abs(optionQuote.optionSymbolPrice.FuturePriceAvg - option.StrikePrice) < priceCla300OTM)
+                    if (Math.Abs(optionQuote.optionSymbolPrice.FuturePriceAvg - option.StrikePrice) < priceDiffOTM)
                     {
                         strikePriceOTM = option.StrikePrice;
-                        priceCla300OTM = Convert.ToInt32(Math.Abs(optionQuote.optionSymbolPrice.FuturePriceAvg - option.StrikePrice));
+                        priceDiffOTM = Convert.ToInt32(Math.Abs(optionQuote.optionSymbolPrice.FuturePriceAvg - option.StrikePrice));
 
                         // The call plus put average at the nearest strike sets the half-width of
                         // the highlighted band below.
@@ -172,7 +172,7 @@ namespace CapitalSocket.Business
 
 
             // 決定資金外資召人氣王
-            callInOutRatioRank = 1;
+            nextRank = 1;
             // Ranking needs more than two ratios. After an ascending sort, the two lowest entries
             // are the candidates for ranks -1 and -2, but only if they are negative.
             if (callInOutRatioList.Count > 2)
@@ -201,8 +201,8 @@ namespace CapitalSocket.Business
                     {
                         if (option.CallInOutRatio == callInOutRatioList[i] && option.CallInOutRatio > 0 && option.CallInOutRatioRank == 0)
                         {
-                            option.CallInOutRatioRank = callInOutRatioRank;
-                            callInOutRatioRank++;
+                            option.CallInOutRatioRank = nextRank;
+                            nextRank++;
                             break;
                         }
                     }
@@ -210,7 +210,7 @@ namespace CapitalSocket.Business
             }
 
             // The counter is reset so put ranks also start at 1.
-            callInOutRatioRank = 1;
+            nextRank = 1;
             if (putInflowOutflowRatioList.Count > 2)
             {
                 putInflowOutflowRatioList.Sort();
@@ -234,8 +234,8 @@ namespace CapitalSocket.Business
                     {
                         if (option.PutInOutRatio == putInflowOutflowRatioList[i] && option.PutInOutRatio > 0 && option.PutInOutRatioRank == 0)
                         {
-                            option.PutInOutRatioRank = callInOutRatioRank;
-                            callInOutRatioRank++;
+                            option.PutInOutRatioRank = nextRank;
+                            nextRank++;
                             break;
                         }
                     }
@@ -253,8 +253,8 @@ namespace CapitalSocket.Business
             if (optionQuote.listOptionSmartPrice.Any(w => w.PutEstimateOpenQty > 0))
                 estimateOpenPutMax = optionQuote.listOptionSmartPrice.Max(m => m.PutEstimateOpenQty);
 
-            List<int> callEstimateOpenQtyList = new List<int>();
-            List<int> putEstimateOpenQtyList = new List<int>();
+            List<int> callEstimateOpenRatioList = new List<int>();
+            List<int> putEstimateOpenRatioList = new List<int>();
 
             // Both maxima must be positive, otherwise no estimate ratio or rank is reset or
             // ranked.
@@ -270,26 +270,26 @@ namespace CapitalSocket.Business
                     option.CallEstimateOpenRank = 0;
                     option.PutEstimateOpenRank = 0;
 
-                    callEstimateOpenQtyList.Add(option.CallEstimateOpenRatio);
-                    putEstimateOpenQtyList.Add(option.PutEstimateOpenRatio);
+                    callEstimateOpenRatioList.Add(option.CallEstimateOpenRatio);
+                    putEstimateOpenRatioList.Add(option.PutEstimateOpenRatio);
                 }
             }
 
-            callInOutRatioRank = 1;
+            nextRank = 1;
             // Ranking needs more than four entries. The top three ratios get ranks 1 to 3, with no
             // sign filter.
-            if (callEstimateOpenQtyList.Count > 4)
+            if (callEstimateOpenRatioList.Count > 4)
             {
-                callEstimateOpenQtyList.Sort();
+                callEstimateOpenRatioList.Sort();
 
-                for (int i = callEstimateOpenQtyList.Count - 1; i > callEstimateOpenQtyList.Count - 4; i--)
+                for (int i = callEstimateOpenRatioList.Count - 1; i > callEstimateOpenRatioList.Count - 4; i--)
                 {
                     foreach (var option in optionQuote.listOptionSmartPrice)
                     {
-                        if (option.CallEstimateOpenRatio == callEstimateOpenQtyList[i] && option.CallEstimateOpenRank == 0)
+                        if (option.CallEstimateOpenRatio == callEstimateOpenRatioList[i] && option.CallEstimateOpenRank == 0)
                         {
-                            option.CallEstimateOpenRank = callInOutRatioRank;
-                            callInOutRatioRank++;
+                            option.CallEstimateOpenRank = nextRank;
+                            nextRank++;
                             break;
                         }
                     }
@@ -297,19 +297,19 @@ namespace CapitalSocket.Business
             }
 
 
-            callInOutRatioRank = 1;
-            if (putEstimateOpenQtyList.Count > 4)
+            nextRank = 1;
+            if (putEstimateOpenRatioList.Count > 4)
             {
-                putEstimateOpenQtyList.Sort();
+                putEstimateOpenRatioList.Sort();
 
-                for (int i = putEstimateOpenQtyList.Count - 1; i > putEstimateOpenQtyList.Count - 4; i--)
+                for (int i = putEstimateOpenRatioList.Count - 1; i > putEstimateOpenRatioList.Count - 4; i--)
                 {
                     foreach (var option in optionQuote.listOptionSmartPrice)
                     {
-                        if (option.PutEstimateOpenRatio == putEstimateOpenQtyList[i] && option.PutEstimateOpenRank == 0)
+                        if (option.PutEstimateOpenRatio == putEstimateOpenRatioList[i] && option.PutEstimateOpenRank == 0)
                         {
-                            option.PutEstimateOpenRank = callInOutRatioRank;
-                            callInOutRatioRank++;
+                            option.PutEstimateOpenRank = nextRank;
+                            nextRank++;
                             break;
                         }
                     }
