@@ -13,12 +13,12 @@ namespace OptionSmartTrade.Shared.Socket
     {
         public static PacketBase ToPacket(byte[] bytes)
         {
-            string packetJson = Encoding.UTF8.GetString(bytes);
+            string packetText = Encoding.UTF8.GetString(bytes);
 
             // The body is split at the first '|' only, so a '|' inside the json stays in it; a
             // body with no '|' throws IndexOutOfRange before the try block is reached.
-            string packetClassName = packetJson.Split('|')[0];
-            string packetBytes = packetJson.Split('|', 2)[1];
+            string packetClassName = packetText.Split('|')[0];
+            string packetBody = packetText.Split('|', 2)[1];
             try
             {
                 // Every packet type the client may receive needs a case here, and its name must
@@ -26,47 +26,47 @@ namespace OptionSmartTrade.Shared.Socket
                 switch (packetClassName)
                 {
                     case nameof(OstClientInfoPacket):
-                        return JsonConvert.DeserializeObject<OstClientInfoPacket>(packetBytes);
+                        return JsonConvert.DeserializeObject<OstClientInfoPacket>(packetBody);
                     case nameof(ReqOstTradeSettingPacket):
-                        return JsonConvert.DeserializeObject<ReqOstTradeSettingPacket>(packetBytes);
+                        return JsonConvert.DeserializeObject<ReqOstTradeSettingPacket>(packetBody);
                     case nameof(RespOstTradeSettingPacket):
-                        return JsonConvert.DeserializeObject<RespOstTradeSettingPacket>(packetBytes);
+                        return JsonConvert.DeserializeObject<RespOstTradeSettingPacket>(packetBody);
                     case nameof(ReqOstTradeRecordPacket):
-                        return JsonConvert.DeserializeObject<ReqOstTradeRecordPacket>(packetBytes);
+                        return JsonConvert.DeserializeObject<ReqOstTradeRecordPacket>(packetBody);
                     case nameof(RespOstTradeRecordPacket):
-                        return JsonConvert.DeserializeObject<RespOstTradeRecordPacket>(packetBytes);
+                        return JsonConvert.DeserializeObject<RespOstTradeRecordPacket>(packetBody);
                     case nameof(ReqOstTradeStatusPacket):
-                        return JsonConvert.DeserializeObject<ReqOstTradeStatusPacket>(packetBytes);
+                        return JsonConvert.DeserializeObject<ReqOstTradeStatusPacket>(packetBody);
                     case nameof(RespOstTradeStatusPacket):
-                        return JsonConvert.DeserializeObject<RespOstTradeStatusPacket>(packetBytes);
+                        return JsonConvert.DeserializeObject<RespOstTradeStatusPacket>(packetBody);
                     case nameof(ReqHubClientDisconnectPacket):
-                        return JsonConvert.DeserializeObject<ReqHubClientDisconnectPacket>(packetBytes);
+                        return JsonConvert.DeserializeObject<ReqHubClientDisconnectPacket>(packetBody);
                     case nameof(ReqOptionOpenInterestPacket):
-                        return JsonConvert.DeserializeObject<ReqOptionOpenInterestPacket>(packetBytes);
+                        return JsonConvert.DeserializeObject<ReqOptionOpenInterestPacket>(packetBody);
                     case nameof(RespOptionOpenInterestPacket):
-                        return JsonConvert.DeserializeObject<RespOptionOpenInterestPacket>(packetBytes);
+                        return JsonConvert.DeserializeObject<RespOptionOpenInterestPacket>(packetBody);
                     case nameof(UploadTradeRecordPacket):
-                        return JsonConvert.DeserializeObject<UploadTradeRecordPacket>(packetBytes);
+                        return JsonConvert.DeserializeObject<UploadTradeRecordPacket>(packetBody);
                     case nameof(NotifyClientUpdateTradeSettingPacket):
-                        return JsonConvert.DeserializeObject<NotifyClientUpdateTradeSettingPacket>(packetBytes);
+                        return JsonConvert.DeserializeObject<NotifyClientUpdateTradeSettingPacket>(packetBody);
                     case nameof(ClientLogPacket):
-                        return JsonConvert.DeserializeObject<ClientLogPacket>(packetBytes);
+                        return JsonConvert.DeserializeObject<ClientLogPacket>(packetBody);
                     case nameof(NotifyClientHasHubOnlinePacket):
-                        return JsonConvert.DeserializeObject<NotifyClientHasHubOnlinePacket>(packetBytes);
+                        return JsonConvert.DeserializeObject<NotifyClientHasHubOnlinePacket>(packetBody);
                     case nameof(ShowTradeRecordPacket):
-                        return JsonConvert.DeserializeObject<ShowTradeRecordPacket>(packetBytes);
+                        return JsonConvert.DeserializeObject<ShowTradeRecordPacket>(packetBody);
                     case nameof(UpdateEquityPacket):
-                        return JsonConvert.DeserializeObject<UpdateEquityPacket>(packetBytes);
+                        return JsonConvert.DeserializeObject<UpdateEquityPacket>(packetBody);
                     case nameof(ReqSyncOpenPositionPacket):
-                        return JsonConvert.DeserializeObject<ReqSyncOpenPositionPacket>(packetBytes);
+                        return JsonConvert.DeserializeObject<ReqSyncOpenPositionPacket>(packetBody);
                     case nameof(ReqCheckUserLoginPacket):
-                        return JsonConvert.DeserializeObject<ReqCheckUserLoginPacket>(packetBytes);
+                        return JsonConvert.DeserializeObject<ReqCheckUserLoginPacket>(packetBody);
                     case nameof(OstActionMessagePacket):
-                        return JsonConvert.DeserializeObject<OstActionMessagePacket>(packetBytes);
+                        return JsonConvert.DeserializeObject<OstActionMessagePacket>(packetBody);
                     case nameof(OptionSmartQuoteModel):
-                        return JsonConvert.DeserializeObject<OptionSmartQuoteModel>(packetBytes);
+                        return JsonConvert.DeserializeObject<OptionSmartQuoteModel>(packetBody);
                     case nameof(OptionSymbolPrice):
-                        return JsonConvert.DeserializeObject<OptionSymbolPrice>(packetBytes);
+                        return JsonConvert.DeserializeObject<OptionSymbolPrice>(packetBody);
                     default:
                         // An unknown class name is caught below and thrown again as a convert
                         // error.
