@@ -12,7 +12,7 @@ using System.Net.Sockets;
             public int ConnQty { get; set; }
             public string SourceIp { get; set; }
             /// <summary>
-            /// Excluded from binary serialization only. This attribute has no effect on Json.NET.
+            /// NonSerialized keeps the live TcpClient out of the packets sent; Json.NET honours it too.
             /// </summary>
             [System.NonSerialized]
             public TcpClient Client;
