@@ -131,9 +131,6 @@ namespace CapitalSocket.Business
 
 
             // 計算資金庫積比
-            List<int> callInflowOutflowRatioList = new List<int>();
-            List<int> putInflowOutflowRatioList = new List<int>();
-
             // Ratios are computed only when both sides have a positive base; otherwise no ratio or
             // rank is touched on either side.
             if (callInflowOutflowTotalPositive > 0 && putInflowOutflowTotalPositive > 0)
@@ -165,7 +162,7 @@ namespace CapitalSocket.Business
 
                         option.PutInOutRatioRank = 0;
 
-                        putInflowOutflowRatioList.Add(option.PutInOutRatio);
+                        putInOutRatioList.Add(option.PutInOutRatio);
                     }
                 }
             }
@@ -211,15 +208,15 @@ namespace CapitalSocket.Business
 
             // The counter is reset so put ranks also start at 1.
             nextRank = 1;
-            if (putInflowOutflowRatioList.Count > 2)
+            if (putInOutRatioList.Count > 2)
             {
-                putInflowOutflowRatioList.Sort();
+                putInOutRatioList.Sort();
 
                 for (int i = 0; i < 2; i++)
                 {
                     foreach (var option in optionQuote.listOptionSmartPrice)
                     {
-                        if (option.PutInOutRatio == putInflowOutflowRatioList[i] && option.PutInOutRatio < 0 && option.PutInOutRatioRank == 0)
+                        if (option.PutInOutRatio == putInOutRatioList[i] && option.PutInOutRatio < 0 && option.PutInOutRatioRank == 0)
                         {
                             option.PutInOutRatioRank = (i + 1) * -1;
                             break;
@@ -228,11 +225,11 @@ namespace CapitalSocket.Business
                 }
 
                 // This is the same top-two positive ranking as for calls, using the put list.
-                for (int i = putInflowOutflowRatioList.Count - 1; i > putInflowOutflowRatioList.Count - 3; i--)
+                for (int i = putInOutRatioList.Count - 1; i > putInOutRatioList.Count - 3; i--)
                 {
                     foreach (var option in optionQuote.listOptionSmartPrice)
                     {
-                        if (option.PutInOutRatio == putInflowOutflowRatioList[i] && option.PutInOutRatio > 0 && option.PutInOutRatioRank == 0)
+                        if (option.PutInOutRatio == putInOutRatioList[i] && option.PutInOutRatio > 0 && option.PutInOutRatioRank == 0)
                         {
                             option.PutInOutRatioRank = nextRank;
                             nextRank++;
